@@ -100,8 +100,9 @@ public static class Program
         var menu = Camera();
         Button("Start", null, menu.StartGame);
         Button("Settings", null, menu.Settings);
-        Button("SoundOff", null, menu.SoundOff);
-        Button("SoundOn", null, menu.SoundOn);
+        menu.SettingsPanel = New("SettingsPanel", null, false);
+        Button("SoundOff", menu.SettingsPanel, menu.SoundOff);
+        Button("SoundOn", menu.SettingsPanel, menu.SoundOn);
         Button("Exit", null, menu.ExitGame);
     }
 

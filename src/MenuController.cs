@@ -10,6 +10,7 @@ public class MenuController : MonoBehaviour
 
     public GameObject GamePanel;
     public GameObject EndPanel;
+    public GameObject SettingsPanel;
 
     public GameObject[] skins1;
     public GameObject[] skins2;
@@ -31,6 +32,7 @@ public class MenuController : MonoBehaviour
 
     public void Settings()
     {
+        SettingsPanel.SetActive(!SettingsPanel.activeSelf);
     }
 
     public void ReloadGame()

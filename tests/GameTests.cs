@@ -40,6 +40,15 @@ public class GameTests
     }
 
     [Fact]
+    public void SettingsShowsTheSoundButtonsAndASecondClickHidesThem()
+    {
+        Play("Settings");
+        Assert.NotNull(GameObject.Find("SoundOn"));
+        Program.Word("Settings");
+        Assert.Null(GameObject.Find("SoundOff"));
+    }
+
+    [Fact]
     public void SoundOffSilencesClicksUntilSoundOn()
     {
         // Heard: Settings, SoundOff before it switches off, and the click after SoundOn.
