@@ -48,8 +48,11 @@ public static class Program
     {
         System.Console.WriteLine("time " + Time.time.ToString("0.00"));
         foreach (var o in Object.FindObjectsOfType<GameObject>())
-            if (Shows(o) != null)
-                System.Console.WriteLine(o.name + ": " + Shows(o));
+        {
+            var shown = Shows(o);
+            if (shown != null)
+                System.Console.WriteLine(o.name + ": " + shown);
+        }
     }
 
     // What an object shows on screen, or null.

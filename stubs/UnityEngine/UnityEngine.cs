@@ -78,6 +78,7 @@ public class MonoBehaviour : Behaviour
 
     readonly List<Routine> routines = new();
     internal bool started;
+
     public void StartCoroutine(string methodName) => Begin(new Routine { name = methodName, steps = (IEnumerator)Send(methodName) });
     public void StartCoroutine(IEnumerator routine) => Begin(new Routine { steps = routine });
     public void StopCoroutine(string methodName) => routines.RemoveAll(r => r.name == methodName);
