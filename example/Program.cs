@@ -75,10 +75,10 @@ public static class Program
 
     static T New<T>(string name, GameObject parent) where T : Component => New(name, parent).AddComponent<T>();
 
-    static Image Picture(string name, GameObject parent, string sprite)
+    static Image Picture(string name, GameObject parent, Sprite sprite)
     {
         var image = New<Image>(name, parent);
-        image.sprite = Art(sprite);
+        image.sprite = sprite;
         return image;
     }
 
@@ -87,8 +87,9 @@ public static class Program
         var sound = New<ButtonClickSound>(name, parent);
         sound.AudioSource = sound.gameObject.AddComponent<AudioSource>();
         sound.ClickSound = click;
-        sound.GetComponent<Button>().onClick.AddListener(onClick);
-        return sound.GetComponent<Button>();
+        var button = sound.GetComponent<Button>();
+        button.onClick.AddListener(onClick);
+        return button;
     }
 
     static MenuController Camera()
@@ -155,8 +156,8 @@ public static class Program
         (ui.key, ui.nitro, ui.textGear, ui.textSpeed, ui.textEngineSpeed) = (key, nitro, Label("Gear"), Label("Speed"), Label("EngineSpeed"));
         (ui.T1, ui.T2, ui.T3, ui.T4) = (Label("T1"), Label("T2"), Label("T3"), Label("T4"));
         ui.TransmissionSprite = new[] { "N", "1", "2", "3", "4", "5" }.Select(Art).ToArray();
-        ui.TransmissionImage = Picture(name + "Transmission", menu.GamePanel, "N");
-        ui.nitroObj = Picture(name + "Nitro", menu.GamePanel, "flame").gameObject;
+        ui.TransmissionImage = Picture(name + "Transmission", panel, ui.TransmissionSprite[0]);
+        ui.nitroObj = Picture(name + "Nitro", panel, Art("flame")).gameObject;
         ui.arrow = New(name + "Needle", panel);
         return new[] { "red", "blue", "white" }.Select(skin =>
         {
