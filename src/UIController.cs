@@ -163,15 +163,15 @@ public class UIController : MonoBehaviour
     /// </summary>
     void Schetchik()
     {
-        int keksik = (int)engineSpeed;
-        T4.text = string.Empty + keksik % 10;
-        keksik /= 10;
-        T3.text = string.Empty + keksik % 10;
-        keksik /= 10;
-        T2.text = string.Empty + keksik % 10;
-        keksik /= 10;
-        T1.text = string.Empty + keksik % 10;
-        keksik /= 10;
+        int digits = (int)engineSpeed;
+        T4.text = string.Empty + digits % 10;
+        digits /= 10;
+        T3.text = string.Empty + digits % 10;
+        digits /= 10;
+        T2.text = string.Empty + digits % 10;
+        digits /= 10;
+        T1.text = string.Empty + digits % 10;
+        digits /= 10;
     }
 
     void Text()
