@@ -26,10 +26,10 @@ public class PlayerController : MonoBehaviour
 		if (ui.gear == 1)
 		{
             isStarted = true;
-            foreach (var i in animators)
+            foreach (var animator in animators)
             {
-                i.SetBool("Run", true);
-                i.SetBool("Stay", false);
+                animator.SetBool("Run", true);
+                animator.SetBool("Stay", false);
             }
             // isStarted is set and then immediately cleared, so it never stays true.
             if (isStarted == true)
